@@ -1,0 +1,9 @@
+namespace GrapeCity.Apps.Tools.SamplesExplorer
+{
+	/// <summary>
+	/// Interaction logic for App.xaml
+	/// </summary>
+	public partial class App : System.Windows.Application
+	{
+	}
+}

@@ -1,0 +1,261 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Windows;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+using GrapeCity.Apps.Tools.SamplesExplorer.Variables;
+
+namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
+{
+    internal static class MiscOps
+    {
+        internal static void ShutDown()
+        {
+            Application.Current.Shutdown();
+            // Environment.Exit ends the process at once, even if other foreground threads are
+            // still running after Shutdown.
+            Environment.Exit(0);
+        }
+
+        /// <summary>
+        /// Expected readme layout: line 0 is the name, line 2 is the short description, and lines 4
+        /// onward form the detailed description, joined by newlines. Lines 1 and 3 are skipped. An
+        /// empty file leaves all four outputs empty.
+        /// </summary>
+        internal static void GetSampleDetails(string readmeFile, out string sampleName, out string sampleDescription, out string sampleDetailedDescription, out string sampleReadme)
+        {
+            // Initiate return values
+            sampleName = sampleDescription = sampleDetailedDescription = sampleReadme = string.Empty;
+
+            // Read the file
+            var fileLines = File.ReadAllLines(readmeFile, Encoding.UTF8);
+
+            // Parse file lines
+            if (fileLines.Length != 0)
+            {
+                sampleName = fileLines[0];
+            }
+            if (fileLines.Length > 2)
+            {
+                sampleDescription = fileLines[2];
+            }
+            // The loop starts at index 4, so a file of exactly four lines yields no detailed text.
+            if (fileLines.Length > 3)
+            {
+                for (var i = 4; i < fileLines.Length; i++)
+                {
+                    sampleDetailedDescription = sampleDetailedDescription +
+                                                (string.IsNullOrEmpty(sampleDetailedDescription) ? fileLines[i] : Environment.NewLine + fileLines[i]);
+                }
+            }
+            // Lines are joined with no separator, so line breaks do not survive in sampleReadme.
+            sampleReadme = string.Join("", fileLines);
+        }
+
+        /// <summary>
+        /// Loads CredentialManagement.dll from the executable's folder by reflection and reads the
+        /// stored credential for target. Returns true, leaving the globals untouched, when the type
+        /// is missing or Load returns null. Returns false only after an exception, and clears user,
+        /// password and proxy URI first.
+        /// </summary>
+        internal static bool GetCredential(string target, int port)
+        {
+            try
+            {
+                var credAssmblByte = File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "CredentialManagement.dll"));
+                var c = Assembly.Load(credAssmblByte);
+                var cred = c.GetType("CredentialManagement.Credential");
+
+                if (cred == null)
+                {
+                    return true;
+                }
+
+                object credInstance = Activator.CreateInstance(cred);
+                var flags = BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public;
+
+                cred.GetProperty("Target").SetValue(credInstance, target, null);
+                var loadMethod = cred.GetMethod("Load", flags);
+
+                var loadReturn = loadMethod?.Invoke(credInstance, null);
+                if (loadReturn == null)
+                {
+                    return true;
+                }
+
+                var username = cred.GetProperty("Username").GetValue(credInstance, null);
+                if (username != null)
+                {
+                    GlobalVariables.DomainUser = username.ToString();
+                }
+
+                var password = cred.GetProperty("Password").GetValue(credInstance, null);
+                if (password != null)
+                {
+                    GlobalVariables.DomainUserPassword = password.ToString();
+                }
+
+                // For example, target "proxy" and port 8080 give "proxy:8080".
+                GlobalVariables.ProxyUri = string.Format("{0}:{1}", target, port);
+            }
+            catch
+            {
+                string value;
+                GlobalVariables.DomainUserPassword = value = string.Empty;
+                GlobalVariables.DomainUser = value;
+                GlobalVariables.ProxyUri = value;
+
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// Extracts with 7-Zip from the temp folder, writing the tool there from resources on first
+        /// use. Blocks until the process exits and returns true whatever its exit code.
+        /// </summary>
+        internal static bool UnZip(string zpFile, string eLoc)
+        {
+            try
+            {
+                var _7zPath = Path.Combine(Environment.GetEnvironmentVariable("temp"), "7zp.exe");
+                if (!File.Exists(_7zPath))
+                {
+                    // _7zPath is rooted, so the Path.Combine inside WriteResourceToLocation keeps
+                    // it unchanged.
+                    ResourceOps.WriteResourceToLocation(Properties.Resources._7za, _7zPath);
+                }
+
+                // Now extract
+                var p = new Process();
+                var psi = new System.Diagnostics.ProcessStartInfo();
+                psi.CreateNoWindow = true;
+                psi.WindowStyle = ProcessWindowStyle.Hidden;
+                psi.FileName = _7zPath;
+                // Arguments starts empty, so the final command line reads x "a.zip" -o"dir" -aoa.
+                // -aoa overwrites existing files without prompting.
+                psi.Arguments += " -aoa";
+                psi.Arguments = $"x \"{zpFile}\" -o\"{eLoc}\"" + psi.Arguments;
+                p.StartInfo = psi;
+                p.Start();
+                p.WaitForExit();
+                return true;
+            }
+            catch (Exception)
+            {
+            }
+            return false;
+        }
+
+        internal static void LaunchDemo(string demo)
+        {
+            if (!File.Exists(demo))
+            {
+                return;
+            }
+
+            try
+            {
+                var p = new Process();
+                var psi = new System.Diagnostics.ProcessStartInfo();
+                // The working directory is the demo's own folder, so relative paths inside the
+                // demo resolve there.
+                psi.WorkingDirectory = new FileInfo(demo).DirectoryName;
+                psi.FileName = demo;
+                p.StartInfo = psi;
+                p.Start();
+            }
+            catch
+            {
+
+            }
+        }
+
+        /// <summary>
+        /// A missing key gives a null bitmap, and the dereference below throws. The catch then
+        /// returns null with both sizes left at 0.
+        /// </summary>
+        internal static ImageBrush GetImageFromBitMap(string imgKey, out int pixelHeight, out int pixelWidth)
+        {
+            pixelHeight = 0;
+            pixelWidth = 0;
+            try
+            {
+                var bitmap = Application.Current.Resources[imgKey] as BitmapImage;
+                pixelHeight = bitmap.PixelHeight;
+                pixelWidth = bitmap.PixelWidth;
+                return new ImageBrush { ImageSource = bitmap };
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Only a file named screenshot.png, in any case, is loaded, decoded to 450x100 and drawn
+        /// unstretched. Anything else, or any load error, falls back to the NoPrevImg resource.
+        /// </summary>
+        internal static ImageBrush GetBitMapFromLocation(string imgPath)
+        {
+            try
+            {
+                var bitmapImage = new BitmapImage();
+                bitmapImage.BeginInit();
+                if (!string.IsNullOrEmpty(imgPath) && File.Exists(imgPath) && new FileInfo(imgPath).Name.ToLower() == "screenshot.png")
+                {
+                    bitmapImage.UriSource = new Uri(imgPath, UriKind.Absolute);
+                    bitmapImage.DecodePixelWidth = 450;
+                    bitmapImage.DecodePixelHeight = 100;
+                    bitmapImage.CacheOption = BitmapCacheOption.Default;
+                    bitmapImage.EndInit();
+                    return new ImageBrush { ImageSource = bitmapImage, Stretch = Stretch.None };
+                }
+            }
+            catch
+            {
+            }
+
+            int height, width;
+            return GetImageFromBitMap("NoPrevImg", out height, out width);
+        }
+
+        /// <summary>
+        /// With preview set, only the width is fixed at 450, so height keeps the aspect ratio. The
+        /// reported pixel sizes are the decoded ones.
+        /// </summary>
+        internal static ImageBrush GetBitMapFromLocation(string imgPath, bool preview, out int pixelHeight, out int pixelWidth)
+        {
+            pixelHeight = 0;
+            pixelWidth = 0;
+            try
+            {
+                var bitmapImage = new BitmapImage();
+                bitmapImage.BeginInit();
+                if (!string.IsNullOrEmpty(imgPath) && File.Exists(imgPath) && new FileInfo(imgPath).Name.ToLower() == "screenshot.png")
+                {
+                    bitmapImage.UriSource = new Uri(imgPath, UriKind.Absolute);
+                    bitmapImage.CacheOption = BitmapCacheOption.Default;
+                    if (preview)
+                    {
+                        bitmapImage.DecodePixelWidth = 450;
+                    }
+                    bitmapImage.EndInit();
+                    pixelHeight = bitmapImage.PixelHeight;
+                    pixelWidth = bitmapImage.PixelWidth;
+                    return new ImageBrush { ImageSource = bitmapImage };
+                }
+
+                return GetImageFromBitMap("NoPrevImg", out pixelHeight, out pixelWidth);
+            }
+            catch
+            {
+                return GetImageFromBitMap("NoPrevImg", out pixelHeight, out pixelWidth);
+            }
+        }
+    }
+}
