@@ -24,6 +24,8 @@ using System.Windows;
 
 [assembly: ComVisible(false)]
 
+[assembly: InternalsVisibleTo("SamplesExplorer.Tests")]
+
 // On Windows, the following GUID is for the ID of the typelib if this
 // project is exposed to COM
 
