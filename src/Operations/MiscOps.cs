@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using Newtonsoft.Json.Linq;
+using GrapeCity.Apps.Tools.SamplesExplorer.Containers;
 using GrapeCity.Apps.Tools.SamplesExplorer.Variables;
 
 namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
@@ -53,6 +57,92 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             }
             // Lines are joined with no separator, so line breaks do not survive in sampleReadme.
             sampleReadme = string.Join("", fileLines);
+        }
+
+        /// <summary>
+        /// Gathers the samples of every folder that RegOps finds, laid out as
+        /// &lt;Edition&gt;/&lt;Group&gt;/&lt;Sample&gt;/readme.txt, into GlobalVariables.Samples. A folder
+        /// without readme.txt is no sample. An edition found in several folders keeps all its
+        /// groups. Any failure leaves an empty JArray.
+        /// </summary>
+        internal static void GetSamples()
+        {
+            var c1Samples = new C1Samples { Samples = new List<EditionSamples>() };
+
+            foreach (var samplesDir in RegOps.GetC1SampleDirectoriesFromRegistry())
+            {
+                // An unreadable folder is skipped; the others are still gathered.
+                try
+                {
+                    foreach (var editionDir in Directory.GetDirectories(samplesDir))
+                    {
+                        var editionName = Path.GetFileName(editionDir);
+                        var edition = c1Samples.Samples.FirstOrDefault(s => s.Edition == editionName);
+                        if (edition == null)
+                        {
+                            edition = new EditionSamples { Edition = editionName, SampleGroups = new List<SampleGroup>() };
+                            c1Samples.Samples.Add(edition);
+                        }
+
+                        foreach (var groupDir in Directory.GetDirectories(editionDir))
+                        {
+                            var group = new SampleGroup { Group = Path.GetFileName(groupDir), Samples = new List<Sample>() };
+
+                            foreach (var sampleDir in Directory.GetDirectories(groupDir))
+                            {
+                                var readme = Path.Combine(sampleDir, "readme.txt");
+                                if (!File.Exists(readme))
+                                {
+                                    continue;
+                                }
+
+                                string name, description, detailedDescription, readmeText;
+                                GetSampleDetails(readme, out name, out description, out detailedDescription, out readmeText);
+                                var preview = Path.Combine(sampleDir, "screenshot.png");
+
+                                group.Samples.Add(new Sample
+                                {
+                                    SampleName = name,
+                                    Description = description,
+                                    DetailedDescription = detailedDescription,
+                                    ReadMe = readme,
+                                    PreviewImage = File.Exists(preview) ? preview : string.Empty,
+                                    CSSolution = GetSolution(sampleDir, "CS"),
+                                    VBSolution = GetSolution(sampleDir, "VB"),
+                                    JSSolution = GetSolution(sampleDir, "JS"),
+                                    TSSolution = GetSolution(sampleDir, "TS"),
+                                    SampleDir = sampleDir,
+                                    GroupName = group.Group,
+                                    ID = Guid.NewGuid().ToString()
+                                });
+                            }
+
+                            edition.SampleGroups.Add(group);
+                        }
+                    }
+                }
+                catch
+                {
+                }
+            }
+
+            try
+            {
+                GlobalVariables.Samples = JArray.Parse(JsonConvertOps.GetWritableSamples(c1Samples.Samples));
+            }
+            catch
+            {
+                GlobalVariables.Samples = new JArray();
+            }
+        }
+
+        /// <summary>
+        /// The first solution file under the sample's language folder, or an empty string.
+        /// </summary>
+        private static string GetSolution(string sampleDir, string language)
+        {
+            var langDir = Path.Combine(sampleDir, language);
+            return Directory.Exists(langDir) ? Directory.GetFiles(langDir, "*.sln", SearchOption.AllDirectories).FirstOrDefault() ?? string.Empty : string.Empty;
         }
 
         /// <summary>
