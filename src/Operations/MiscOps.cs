@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Text;
 using System.Windows;
@@ -143,6 +144,43 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
         {
             var langDir = Path.Combine(sampleDir, language);
             return Directory.Exists(langDir) ? Directory.GetFiles(langDir, "*.sln", SearchOption.AllDirectories).FirstOrDefault() ?? string.Empty : string.Empty;
+        }
+
+        /// <summary>
+        /// Downloads the demos list, a JSON array, from demosUrl into GlobalVariables.Demos. Each
+        /// item names its Edition, its Name, the ZipUrl of its zip and the Program inside the zip
+        /// to start. Any failure leaves an empty JArray.
+        /// </summary>
+        internal static void GetDemos(string demosUrl)
+        {
+            try
+            {
+                using (var client = GetWebClient())
+                {
+                    GlobalVariables.Demos = JArray.Parse(client.DownloadString(demosUrl));
+                }
+            }
+            catch
+            {
+                GlobalVariables.Demos = new JArray();
+            }
+        }
+
+        /// <summary>
+        /// A C1WebClient reading UTF-8 that goes through GlobalVariables.ProxyUri, with DomainUser
+        /// and DomainUserPassword, when GetCredential has set it.
+        /// </summary>
+        internal static C1WebClient GetWebClient()
+        {
+            var client = new C1WebClient { Encoding = Encoding.UTF8 };
+            if (!string.IsNullOrEmpty(GlobalVariables.ProxyUri))
+            {
+                client.Proxy = new WebProxy(GlobalVariables.ProxyUri)
+                {
+                    Credentials = new NetworkCredential(GlobalVariables.DomainUser, GlobalVariables.DomainUserPassword)
+                };
+            }
+            return client;
         }
 
         /// <summary>
