@@ -26,6 +26,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
             InitializeComponent();
 
             MiscOps.GetSamples();
+            GetDemos();
             LoadEditions();
         }
 
@@ -34,8 +35,25 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
         #region ---------- private methods ----------
 
         /// <summary>
+        /// Reads the demos list from the DEMOSURL setting, through the proxy of the Internet
+        /// settings, with its stored credentials, when one is set.
+        /// </summary>
+        private void GetDemos()
+        {
+            string proxyUrl;
+            int proxyPort;
+            if (RegOps.CheckIfProxy(out proxyUrl, out proxyPort))
+            {
+                MiscOps.GetCredential(proxyUrl, proxyPort);
+            }
+
+            MiscOps.GetDemos(ResourceOps.GetString("DEMOSURL"));
+        }
+
+        /// <summary>
         /// Adds an Edition control for each edition of Editions.xml, beside the executable, with
-        /// that edition's groups from <see cref="GlobalVariables.Samples"/>.
+        /// that edition's groups from <see cref="GlobalVariables.Samples"/> and its items from
+        /// <see cref="GlobalVariables.Demos"/>.
         /// </summary>
         private void LoadEditions()
         {
@@ -49,7 +67,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
                 {
                     Edition = eelem,
                     Samples = edition?["SampleGroups"] as JArray ?? new JArray(),
-                    Demos = new JArray()
+                    Demos = new JArray(GlobalVariables.Demos.Where(d => string.Equals(d["Edition"]?.ToString(), name, StringComparison.OrdinalIgnoreCase)))
                 };
                 GlobalVariables.SampledEditions.Add(args);
 
@@ -75,11 +93,20 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
         #region ---------- events ----------
 
         /// <summary>
-        /// Shows one <see cref="SamplesGroupControl"/> per group of the clicked edition.
+        /// Shows a button per demo and one <see cref="SamplesGroupControl"/> per group of the
+        /// clicked edition.
         /// </summary>
         private void Edition_EditionClicked(object sender, EventArgs e)
         {
             var args = (EditionArgs)e;
+
+            DemosPanel.Children.Clear();
+            foreach (var demo in args.Demos)
+            {
+                var demoButton = new Button { Content = demo["Name"]?.ToString(), Tag = demo, Style = ResourceOps.GetStyle("sampleBtnStyleNew") };
+                demoButton.Click += DemoButton_Click;
+                DemosPanel.Children.Add(demoButton);
+            }
 
             GroupsPanel.Children.Clear();
             foreach (var group in args.Samples)
@@ -92,6 +119,35 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
 
             EditionView.Visibility = Visibility.Visible;
             GraphicOps.AnimateSize(720, 1100);
+        }
+
+        /// <summary>
+        /// Starts the clicked demo's program. Its zip is first downloaded into the temp folder and
+        /// extracted into a folder of its own, unless that was done before.
+        /// </summary>
+        private void DemoButton_Click(object sender, RoutedEventArgs e)
+        {
+            var demo = (JToken)((Button)sender).Tag;
+
+            try
+            {
+                var zipUrl = demo["ZipUrl"].ToString();
+                var demoDir = Path.Combine(Path.GetTempPath(), Path.GetFileNameWithoutExtension(new Uri(zipUrl).LocalPath));
+                var program = Path.Combine(demoDir, demo["Program"].ToString());
+                if (!File.Exists(program))
+                {
+                    using (var client = MiscOps.GetWebClient())
+                    {
+                        client.DownloadFile(zipUrl, demoDir + ".zip");
+                    }
+                    MiscOps.UnZip(demoDir + ".zip", demoDir);
+                }
+
+                MiscOps.LaunchDemo(program);
+            }
+            catch
+            {
+            }
         }
 
         private void SearchBox_TextChanged(object sender, TextChangedEventArgs e)
