@@ -27,42 +27,46 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             RegistryKey uninstIdx;
             try
             {
-                uninstIdx = Registry.LocalMachine.OpenSubKey(currPath + @"\Microsoft\Windows\CurrentVersion\Uninstall");
-                if (uninstIdx != null && uninstIdx.SubKeyCount > 0)
+                using (uninstIdx = Registry.LocalMachine.OpenSubKey(currPath + @"\Microsoft\Windows\CurrentVersion\Uninstall"))
                 {
-                    foreach (var item in uninstIdx.GetSubKeyNames()) // evry subkey in uninstall
+                    if (uninstIdx != null && uninstIdx.SubKeyCount > 0)
                     {
-                        var fInfo = uninstIdx.OpenSubKey(item);
-                        var publisher = fInfo.GetValue("Publisher")?.ToString();
-                        // The publisher must match exactly, including case and punctuation.
-                        if (publisher == null || publisher != "GrapeCity, Inc.")
+                        foreach (var item in uninstIdx.GetSubKeyNames()) // evry subkey in uninstall
                         {
-                            continue;
-                        }
-
-                        var strVal = fInfo.GetValue("DOCUMENTS")?.ToString();
-                        if (strVal == null)
-                        {
-                            continue;
-                        }
-
-                        try
-                        {
-                            // A DOCUMENTS path that cannot be combined throws here; the inner
-                            // catch skips just that entry.
-                            strVal = Path.Combine(strVal, "VelteNor Samples");
-                            if (!Directory.Exists(strVal))
+                            // An entry that cannot be opened or read, or a DOCUMENTS path that
+                            // cannot be combined, throws here; the inner catch skips just that entry.
+                            try
                             {
-                                continue;
+                                using (var fInfo = uninstIdx.OpenSubKey(item))
+                                {
+                                    var publisher = fInfo.GetValue("Publisher")?.ToString();
+                                    // The publisher must match exactly, including case and punctuation.
+                                    if (publisher == null || publisher != "GrapeCity, Inc.")
+                                    {
+                                        continue;
+                                    }
+
+                                    var strVal = fInfo.GetValue("DOCUMENTS")?.ToString();
+                                    if (strVal == null)
+                                    {
+                                        continue;
+                                    }
+
+                                    strVal = Path.Combine(strVal, "VelteNor Samples");
+                                    if (!Directory.Exists(strVal))
+                                    {
+                                        continue;
+                                    }
+                                    if (retVal.Contains(strVal))
+                                    {
+                                        continue;
+                                    }
+                                    retVal.Add(strVal);
+                                }
                             }
-                            if (retVal.Contains(strVal))
+                            catch
                             {
-                                continue;
                             }
-                            retVal.Add(strVal);
-                        }
-                        catch
-                        {
                         }
                     }
                 }
@@ -74,39 +78,43 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             try
             {
                 // The per-user uninstall key is read without a Wow6432Node segment.
-                uninstIdx = Registry.CurrentUser.OpenSubKey("SOFTWARE" + @"\Microsoft\Windows\CurrentVersion\Uninstall");
-                if (uninstIdx != null && uninstIdx.SubKeyCount > 0)
+                using (uninstIdx = Registry.CurrentUser.OpenSubKey("SOFTWARE" + @"\Microsoft\Windows\CurrentVersion\Uninstall"))
                 {
-                    foreach (var item in uninstIdx.GetSubKeyNames()) // evry subkey in uninstall
+                    if (uninstIdx != null && uninstIdx.SubKeyCount > 0)
                     {
-                        var fInfo = uninstIdx.OpenSubKey(item);
-                        var publisher = fInfo.GetValue("Publisher")?.ToString();
-                        if (publisher == null || publisher != "GrapeCity, Inc.")
+                        foreach (var item in uninstIdx.GetSubKeyNames()) // evry subkey in uninstall
                         {
-                            continue;
-                        }
-
-                        var strVal = fInfo.GetValue("DOCUMENTS")?.ToString();
-                        if (strVal == null)
-                        {
-                            continue;
-                        }
-
-                        try
-                        {
-                            strVal = Path.Combine(strVal, "VelteNor Samples");
-                            if (!Directory.Exists(strVal))
+                            try
                             {
-                                continue;
+                                using (var fInfo = uninstIdx.OpenSubKey(item))
+                                {
+                                    var publisher = fInfo.GetValue("Publisher")?.ToString();
+                                    if (publisher == null || publisher != "GrapeCity, Inc.")
+                                    {
+                                        continue;
+                                    }
+
+                                    var strVal = fInfo.GetValue("DOCUMENTS")?.ToString();
+                                    if (strVal == null)
+                                    {
+                                        continue;
+                                    }
+
+                                    strVal = Path.Combine(strVal, "VelteNor Samples");
+                                    if (!Directory.Exists(strVal))
+                                    {
+                                        continue;
+                                    }
+                                    if (retVal.Contains(strVal))
+                                    {
+                                        continue;
+                                    }
+                                    retVal.Add(strVal);
+                                }
                             }
-                            if (retVal.Contains(strVal))
+                            catch
                             {
-                                continue;
                             }
-                            retVal.Add(strVal);
-                        }
-                        catch
-                        {
                         }
                     }
                 }
@@ -121,18 +129,20 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
 
                 // Place #1: Registry Key: HKEY_LOCAL_MACHINE\SOFTWARE\VelteNor
                 currPath = currPathWow64 + @"\ComponentOne";
-                var c1Idx = Registry.LocalMachine.OpenSubKey(currPath);
-                if (c1Idx != null)
+                using (var c1Idx = Registry.LocalMachine.OpenSubKey(currPath))
                 {
-                    var strVal = c1Idx.GetValue("DOCUMENTS")?.ToString();
-                    if (!string.IsNullOrEmpty(strVal))
+                    if (c1Idx != null)
                     {
-                        strVal = Path.Combine(strVal, "VelteNor Samples");
-                        if (Directory.Exists(strVal))
+                        var strVal = c1Idx.GetValue("DOCUMENTS")?.ToString();
+                        if (!string.IsNullOrEmpty(strVal))
                         {
-                            if (!retVal.Contains(strVal))
+                            strVal = Path.Combine(strVal, "VelteNor Samples");
+                            if (Directory.Exists(strVal))
                             {
-                                retVal.Add(strVal);
+                                if (!retVal.Contains(strVal))
+                                {
+                                    retVal.Add(strVal);
+                                }
                             }
                         }
                     }
@@ -198,25 +208,27 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             {
                 // Registry Key: HKEY_LOCAL_MACHINE\SOFTWARE\VelteNor
                 var currPath = "SOFTWARE" + (CheckIf64() ? @"\Wow6432Node" : "") + @"\ComponentOne";
-                var c1Idx = Registry.LocalMachine.OpenSubKey(currPath);
-                if (c1Idx != null)
+                using (var c1Idx = Registry.LocalMachine.OpenSubKey(currPath))
                 {
-                    var docsPath = c1Idx.GetValue("DOCUMENTS")?.ToString();
-                    if (docsPath != null && !string.IsNullOrEmpty(docsPath))
+                    if (c1Idx != null)
                     {
-                        try
+                        var docsPath = c1Idx.GetValue("DOCUMENTS")?.ToString();
+                        if (docsPath != null && !string.IsNullOrEmpty(docsPath))
                         {
-                            if (Directory.Exists(docsPath))
+                            try
                             {
-                                docsPath = Path.Combine(docsPath, "VelteNor Samples");
                                 if (Directory.Exists(docsPath))
                                 {
-                                    return docsPath;
+                                    docsPath = Path.Combine(docsPath, "VelteNor Samples");
+                                    if (Directory.Exists(docsPath))
+                                    {
+                                        return docsPath;
+                                    }
                                 }
                             }
-                        }
-                        catch
-                        {
+                            catch
+                            {
+                            }
                         }
                     }
                 }
@@ -234,25 +246,27 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             {
                 // Registry Key: HKEY_LOCAL_MACHINE\SOFTWARE\VelteNor
                 var currPath = "SOFTWARE" + (CheckIf64() ? @"\Wow6432Node" : "") + @"\ComponentOne";
-                var c1Idx = Registry.LocalMachine.OpenSubKey(currPath);
-                if (c1Idx != null)
+                using (var c1Idx = Registry.LocalMachine.OpenSubKey(currPath))
                 {
-                    var docsPath = c1Idx.GetValue("WIJMODOCUMENTS")?.ToString();
-                    if (docsPath != null && !string.IsNullOrEmpty(docsPath))
+                    if (c1Idx != null)
                     {
-                        try
+                        var docsPath = c1Idx.GetValue("WIJMODOCUMENTS")?.ToString();
+                        if (docsPath != null && !string.IsNullOrEmpty(docsPath))
                         {
-                            if (Directory.Exists(docsPath))
+                            try
                             {
-                                docsPath = Path.Combine(docsPath, "VelteNor Samples");
                                 if (Directory.Exists(docsPath))
                                 {
-                                    return docsPath;
+                                    docsPath = Path.Combine(docsPath, "VelteNor Samples");
+                                    if (Directory.Exists(docsPath))
+                                    {
+                                        return docsPath;
+                                    }
                                 }
                             }
-                        }
-                        catch
-                        {
+                            catch
+                            {
+                            }
                         }
                     }
                 }
@@ -322,53 +336,56 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             try
             {
                 var currPath = CheckIf64() ? @"SOFTWARE\Wow6432Node" : "SOFTWARE";
-                var uninstIdx = Registry.LocalMachine.OpenSubKey(currPath + @"\Microsoft\Windows\CurrentVersion\Uninstall");
-                if (uninstIdx == null || uninstIdx.SubKeyCount == 0)
+                using (var uninstIdx = Registry.LocalMachine.OpenSubKey(currPath + @"\Microsoft\Windows\CurrentVersion\Uninstall"))
                 {
-                    return retVal;
-                }
-
-                foreach (var item in uninstIdx.GetSubKeyNames()) // evry subkey in uninstall
-                {
-                    try
+                    if (uninstIdx == null || uninstIdx.SubKeyCount == 0)
                     {
-                        var key = uninstIdx.OpenSubKey(item);
-
-                        var name = key.GetValue("DisplayName")?.ToString();
-
-                        if (string.IsNullOrEmpty(name))
-                        {
-                            continue;
-                        }
-
-                        // Split() with no arguments splits on whitespace, and tokens are compared
-                        // whole, so "2019)" or "VisualStudio" would not match.
-                        var sub = name.Split();
-                        if (!sub.Contains("Visual") || !sub.Contains("Studio") || !sub.Contains("2019"))
-                        {
-                            continue;
-                        }
-
-                        var val = key.GetValue("InstallLocation")?.ToString();
-                        if (string.IsNullOrEmpty(val))
-                        {
-                            continue;
-                        }
-
-                        if (!Directory.Exists(val))
-                        {
-                            continue;
-                        }
-
-                        val = Path.Combine(new[] { val, "Common7", "IDE", "devenv.exe" });
-
-                        if (File.Exists(val))
-                        {
-                            return val;
-                        }
+                        return retVal;
                     }
-                    catch
+
+                    foreach (var item in uninstIdx.GetSubKeyNames()) // evry subkey in uninstall
                     {
+                        try
+                        {
+                            using (var key = uninstIdx.OpenSubKey(item))
+                            {
+                                var name = key.GetValue("DisplayName")?.ToString();
+
+                                if (string.IsNullOrEmpty(name))
+                                {
+                                    continue;
+                                }
+
+                                // Split() with no arguments splits on whitespace, and tokens are compared
+                                // whole, so "2019)" or "VisualStudio" would not match.
+                                var sub = name.Split();
+                                if (!sub.Contains("Visual") || !sub.Contains("Studio") || !sub.Contains("2019"))
+                                {
+                                    continue;
+                                }
+
+                                var val = key.GetValue("InstallLocation")?.ToString();
+                                if (string.IsNullOrEmpty(val))
+                                {
+                                    continue;
+                                }
+
+                                if (!Directory.Exists(val))
+                                {
+                                    continue;
+                                }
+
+                                val = Path.Combine(new[] { val, "Common7", "IDE", "devenv.exe" });
+
+                                if (File.Exists(val))
+                                {
+                                    return val;
+                                }
+                            }
+                        }
+                        catch
+                        {
+                        }
                     }
                 }
             }
@@ -404,20 +421,22 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
 
             try
             {
-                var regIdx = Registry.CurrentUser.OpenSubKey(ResourceOps.GetString("INTERNETSETTINGSREG"), false);
-                if (regIdx == null)
+                using (var regIdx = Registry.CurrentUser.OpenSubKey(ResourceOps.GetString("INTERNETSETTINGSREG"), false))
                 {
-                    return false;
+                    if (regIdx == null)
+                    {
+                        return false;
+                    }
+                    // A missing ProxyEnable value converts to false.
+                    if (!Convert.ToBoolean(regIdx.GetValue("ProxyEnable")))
+                    {
+                        return false;
+                    }
+                    var url = regIdx.GetValue("ProxyServer").ToString().Split(':');
+                    proxyUrl = url[0];
+                    proxyPort = int.Parse(url[1]);
+                    return true;
                 }
-                // A missing ProxyEnable value converts to false.
-                if (!Convert.ToBoolean(regIdx.GetValue("ProxyEnable")))
-                {
-                    return false;
-                }
-                var url = regIdx.GetValue("ProxyServer").ToString().Split(':');
-                proxyUrl = url[0];
-                proxyPort = int.Parse(url[1]);
-                return true;
             }
             catch
             {
@@ -535,8 +554,10 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             try
             {
                 var currPath = "SOFTWARE" + (CheckIf64() ? @"\Wow6432Node" : "") + @"\ComponentOne";
-                var c1Idx = Registry.LocalMachine.OpenSubKey(currPath);
-                return c1Idx?.GetValue("DOCUMENTS")!=null ? c1Idx.GetValue("DOCUMENTS").ToString() : "";
+                using (var c1Idx = Registry.LocalMachine.OpenSubKey(currPath))
+                {
+                    return c1Idx?.GetValue("DOCUMENTS")!=null ? c1Idx.GetValue("DOCUMENTS").ToString() : "";
+                }
             }
             catch
             {
