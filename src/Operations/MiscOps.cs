@@ -259,18 +259,20 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
                 }
 
                 // Now extract
-                var p = new Process();
-                var psi = new System.Diagnostics.ProcessStartInfo();
-                psi.CreateNoWindow = true;
-                psi.WindowStyle = ProcessWindowStyle.Hidden;
-                psi.FileName = _7zPath;
-                // Arguments starts empty, so the final command line reads x "a.zip" -o"dir" -aoa.
-                // -aoa overwrites existing files without prompting.
-                psi.Arguments += " -aoa";
-                psi.Arguments = $"x \"{zpFile}\" -o\"{eLoc}\"" + psi.Arguments;
-                p.StartInfo = psi;
-                p.Start();
-                p.WaitForExit();
+                using (var p = new Process())
+                {
+                    var psi = new System.Diagnostics.ProcessStartInfo();
+                    psi.CreateNoWindow = true;
+                    psi.WindowStyle = ProcessWindowStyle.Hidden;
+                    psi.FileName = _7zPath;
+                    // Arguments starts empty, so the final command line reads x "a.zip" -o"dir" -aoa.
+                    // -aoa overwrites existing files without prompting.
+                    psi.Arguments += " -aoa";
+                    psi.Arguments = $"x \"{zpFile}\" -o\"{eLoc}\"" + psi.Arguments;
+                    p.StartInfo = psi;
+                    p.Start();
+                    p.WaitForExit();
+                }
                 return true;
             }
             catch (Exception)
@@ -288,14 +290,16 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
 
             try
             {
-                var p = new Process();
-                var psi = new System.Diagnostics.ProcessStartInfo();
-                // The working directory is the demo's own folder, so relative paths inside the
-                // demo resolve there.
-                psi.WorkingDirectory = new FileInfo(demo).DirectoryName;
-                psi.FileName = demo;
-                p.StartInfo = psi;
-                p.Start();
+                using (var p = new Process())
+                {
+                    var psi = new System.Diagnostics.ProcessStartInfo();
+                    // The working directory is the demo's own folder, so relative paths inside the
+                    // demo resolve there.
+                    psi.WorkingDirectory = new FileInfo(demo).DirectoryName;
+                    psi.FileName = demo;
+                    p.StartInfo = psi;
+                    p.Start();
+                }
             }
             catch
             {
