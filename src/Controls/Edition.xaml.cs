@@ -17,22 +17,22 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Controls
 
         JArray _samples;
         JArray _demos;
-        XElement _eelem;
+        XElement _editionElement;
 
-        public Edition(XElement eelem, JArray samples, JArray demos)
+        public Edition(XElement editionElement, JArray samples, JArray demos)
         {
             InitializeComponent();
 
-            if (eelem != null)
+            if (editionElement != null)
             {
                 // An edition with neither samples nor demos gets the disabled style named by the
                 // element; both attributes must exist or this throws.
-                eBtn.Style = (samples?.Count > 0 || demos?.Count > 0) ? ResourceOps.GetStyle(eelem.Attribute("Style").Value) : ResourceOps.GetStyle(eelem.Attribute("DisabledStyle").Value);
+                eBtn.Style = (samples?.Count > 0 || demos?.Count > 0) ? ResourceOps.GetStyle(editionElement.Attribute("Style").Value) : ResourceOps.GetStyle(editionElement.Attribute("DisabledStyle").Value);
                 // Fields stay null when no element is given, and the click still raises an event
                 // with null contents.
                 _samples = samples;
                 _demos = demos;
-                _eelem = eelem;
+                _editionElement = editionElement;
             }
         }
         private void eBtn_Click(object sender, RoutedEventArgs e)
@@ -41,7 +41,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Controls
             var arg = new EditionArgs
             {
                 Demos = _demos,
-                Edition = _eelem,
+                Edition = _editionElement,
                 Samples = _samples
             };
 

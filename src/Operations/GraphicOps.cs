@@ -24,21 +24,21 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             ChangeWidth(width, height, period);
         }
 
-        private static void ChangeWidth(DoubleAnimation width, DoubleAnimation height, int speedFactor)
+        private static void ChangeWidth(DoubleAnimation width, DoubleAnimation height, int period)
         {
-            var sb = new Storyboard { Duration = new Duration(new TimeSpan(0, 0, 0, 0, speedFactor)) };
+            var sb = new Storyboard { Duration = new Duration(new TimeSpan(0, 0, 0, 0, period)) };
             Storyboard.SetTarget(width, Application.Current.MainWindow);
             Storyboard.SetTargetProperty(width, new PropertyPath(FrameworkElement.WidthProperty));
             sb.Children.Add(width);
             // The height storyboard begins only when the width one completes, so the two changes
             // never overlap.
-            sb.Completed += (sender, e) => WidthStoryBoard_Completed(sender, e, height, speedFactor);
+            sb.Completed += (sender, e) => WidthStoryBoard_Completed(sender, e, height, period);
             sb.Begin();
         }
 
-        private static void ChangeHeight(DoubleAnimation height, int speedFactor)
+        private static void ChangeHeight(DoubleAnimation height, int period)
         {
-            var sb = new Storyboard { Duration = new Duration(new TimeSpan(0, 0, 0, 0, speedFactor)) };
+            var sb = new Storyboard { Duration = new Duration(new TimeSpan(0, 0, 0, 0, period)) };
             Storyboard.SetTarget(height, Application.Current.MainWindow);
             Storyboard.SetTargetProperty(height, new PropertyPath(FrameworkElement.HeightProperty));
             sb.Children.Add(height);
@@ -47,9 +47,9 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
         }
 
         private static void WidthStoryBoard_Completed(object sender, EventArgs e, DoubleAnimation height,
-            int speedFactor)
+            int period)
         {
-            ChangeHeight(height, speedFactor);
+            ChangeHeight(height, period);
         }
 
         private static void Sb_Completed(object sender, EventArgs e)

@@ -193,34 +193,34 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
         {
             try
             {
-                var credAssmblByte = File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "CredentialManagement.dll"));
-                var c = Assembly.Load(credAssmblByte);
-                var cred = c.GetType("CredentialManagement.Credential");
+                var credentialAssemblyBytes = File.ReadAllBytes(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "CredentialManagement.dll"));
+                var credentialAssembly = Assembly.Load(credentialAssemblyBytes);
+                var credentialType = credentialAssembly.GetType("CredentialManagement.Credential");
 
-                if (cred == null)
+                if (credentialType == null)
                 {
                     return true;
                 }
 
-                object credInstance = Activator.CreateInstance(cred);
+                object credential = Activator.CreateInstance(credentialType);
                 var flags = BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public;
 
-                cred.GetProperty("Target").SetValue(credInstance, target, null);
-                var loadMethod = cred.GetMethod("Load", flags);
+                credentialType.GetProperty("Target").SetValue(credential, target, null);
+                var loadMethod = credentialType.GetMethod("Load", flags);
 
-                var loadReturn = loadMethod?.Invoke(credInstance, null);
+                var loadReturn = loadMethod?.Invoke(credential, null);
                 if (loadReturn == null)
                 {
                     return true;
                 }
 
-                var username = cred.GetProperty("Username").GetValue(credInstance, null);
+                var username = credentialType.GetProperty("Username").GetValue(credential, null);
                 if (username != null)
                 {
                     GlobalVariables.DomainUser = username.ToString();
                 }
 
-                var password = cred.GetProperty("Password").GetValue(credInstance, null);
+                var password = credentialType.GetProperty("Password").GetValue(credential, null);
                 if (password != null)
                 {
                     GlobalVariables.DomainUserPassword = password.ToString();
@@ -246,16 +246,16 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
         /// Extracts with 7-Zip from the temp folder, writing the tool there from resources on first
         /// use. Blocks until the process exits and returns true whatever its exit code.
         /// </summary>
-        internal static bool UnZip(string zpFile, string eLoc)
+        internal static bool UnZip(string zipFile, string extractDir)
         {
             try
             {
-                var _7zPath = Path.Combine(Environment.GetEnvironmentVariable("temp"), "7zp.exe");
-                if (!File.Exists(_7zPath))
+                var sevenZipPath = Path.Combine(Environment.GetEnvironmentVariable("temp"), "7zp.exe");
+                if (!File.Exists(sevenZipPath))
                 {
-                    // _7zPath is rooted, so the Path.Combine inside WriteResourceToLocation keeps
-                    // it unchanged.
-                    ResourceOps.WriteResourceToLocation(Properties.Resources._7za, _7zPath);
+                    // sevenZipPath is rooted, so the Path.Combine inside WriteResourceToLocation
+                    // keeps it unchanged.
+                    ResourceOps.WriteResourceToLocation(Properties.Resources._7za, sevenZipPath);
                 }
 
                 // Now extract
@@ -264,11 +264,11 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
                     var psi = new System.Diagnostics.ProcessStartInfo();
                     psi.CreateNoWindow = true;
                     psi.WindowStyle = ProcessWindowStyle.Hidden;
-                    psi.FileName = _7zPath;
+                    psi.FileName = sevenZipPath;
                     // Arguments starts empty, so the final command line reads x "a.zip" -o"dir" -aoa.
                     // -aoa overwrites existing files without prompting.
                     psi.Arguments += " -aoa";
-                    psi.Arguments = $"x \"{zpFile}\" -o\"{eLoc}\"" + psi.Arguments;
+                    psi.Arguments = $"x \"{zipFile}\" -o\"{extractDir}\"" + psi.Arguments;
                     p.StartInfo = psi;
                     p.Start();
                     p.WaitForExit();

@@ -24,44 +24,44 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             // there.
             var currPathWow64 = currPath = "SOFTWARE" + (CheckIf64() ? @"\Wow6432Node" : "");
 
-            RegistryKey uninstIdx;
+            RegistryKey uninstallKey;
             try
             {
-                using (uninstIdx = Registry.LocalMachine.OpenSubKey(currPath + @"\Microsoft\Windows\CurrentVersion\Uninstall"))
+                using (uninstallKey = Registry.LocalMachine.OpenSubKey(currPath + @"\Microsoft\Windows\CurrentVersion\Uninstall"))
                 {
-                    if (uninstIdx != null && uninstIdx.SubKeyCount > 0)
+                    if (uninstallKey != null && uninstallKey.SubKeyCount > 0)
                     {
-                        foreach (var item in uninstIdx.GetSubKeyNames()) // evry subkey in uninstall
+                        foreach (var item in uninstallKey.GetSubKeyNames()) // evry subkey in uninstall
                         {
                             // An entry that cannot be opened or read, or a DOCUMENTS path that
                             // cannot be combined, throws here; the inner catch skips just that entry.
                             try
                             {
-                                using (var fInfo = uninstIdx.OpenSubKey(item))
+                                using (var entryKey = uninstallKey.OpenSubKey(item))
                                 {
-                                    var publisher = fInfo.GetValue("Publisher")?.ToString();
+                                    var publisher = entryKey.GetValue("Publisher")?.ToString();
                                     // The publisher must match exactly, including case and punctuation.
                                     if (publisher == null || publisher != "GrapeCity, Inc.")
                                     {
                                         continue;
                                     }
 
-                                    var strVal = fInfo.GetValue("DOCUMENTS")?.ToString();
-                                    if (strVal == null)
+                                    var docsPath = entryKey.GetValue("DOCUMENTS")?.ToString();
+                                    if (docsPath == null)
                                     {
                                         continue;
                                     }
 
-                                    strVal = Path.Combine(strVal, "VelteNor Samples");
-                                    if (!Directory.Exists(strVal))
+                                    docsPath = Path.Combine(docsPath, "VelteNor Samples");
+                                    if (!Directory.Exists(docsPath))
                                     {
                                         continue;
                                     }
-                                    if (retVal.Contains(strVal))
+                                    if (retVal.Contains(docsPath))
                                     {
                                         continue;
                                     }
-                                    retVal.Add(strVal);
+                                    retVal.Add(docsPath);
                                 }
                             }
                             catch
@@ -78,38 +78,38 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             try
             {
                 // The per-user uninstall key is read without a Wow6432Node segment.
-                using (uninstIdx = Registry.CurrentUser.OpenSubKey("SOFTWARE" + @"\Microsoft\Windows\CurrentVersion\Uninstall"))
+                using (uninstallKey = Registry.CurrentUser.OpenSubKey("SOFTWARE" + @"\Microsoft\Windows\CurrentVersion\Uninstall"))
                 {
-                    if (uninstIdx != null && uninstIdx.SubKeyCount > 0)
+                    if (uninstallKey != null && uninstallKey.SubKeyCount > 0)
                     {
-                        foreach (var item in uninstIdx.GetSubKeyNames()) // evry subkey in uninstall
+                        foreach (var item in uninstallKey.GetSubKeyNames()) // evry subkey in uninstall
                         {
                             try
                             {
-                                using (var fInfo = uninstIdx.OpenSubKey(item))
+                                using (var entryKey = uninstallKey.OpenSubKey(item))
                                 {
-                                    var publisher = fInfo.GetValue("Publisher")?.ToString();
+                                    var publisher = entryKey.GetValue("Publisher")?.ToString();
                                     if (publisher == null || publisher != "GrapeCity, Inc.")
                                     {
                                         continue;
                                     }
 
-                                    var strVal = fInfo.GetValue("DOCUMENTS")?.ToString();
-                                    if (strVal == null)
+                                    var docsPath = entryKey.GetValue("DOCUMENTS")?.ToString();
+                                    if (docsPath == null)
                                     {
                                         continue;
                                     }
 
-                                    strVal = Path.Combine(strVal, "VelteNor Samples");
-                                    if (!Directory.Exists(strVal))
+                                    docsPath = Path.Combine(docsPath, "VelteNor Samples");
+                                    if (!Directory.Exists(docsPath))
                                     {
                                         continue;
                                     }
-                                    if (retVal.Contains(strVal))
+                                    if (retVal.Contains(docsPath))
                                     {
                                         continue;
                                     }
-                                    retVal.Add(strVal);
+                                    retVal.Add(docsPath);
                                 }
                             }
                             catch
@@ -129,19 +129,19 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
 
                 // Place #1: Registry Key: HKEY_LOCAL_MACHINE\SOFTWARE\VelteNor
                 currPath = currPathWow64 + @"\ComponentOne";
-                using (var c1Idx = Registry.LocalMachine.OpenSubKey(currPath))
+                using (var c1Key = Registry.LocalMachine.OpenSubKey(currPath))
                 {
-                    if (c1Idx != null)
+                    if (c1Key != null)
                     {
-                        var strVal = c1Idx.GetValue("DOCUMENTS")?.ToString();
-                        if (!string.IsNullOrEmpty(strVal))
+                        var docsPath = c1Key.GetValue("DOCUMENTS")?.ToString();
+                        if (!string.IsNullOrEmpty(docsPath))
                         {
-                            strVal = Path.Combine(strVal, "VelteNor Samples");
-                            if (Directory.Exists(strVal))
+                            docsPath = Path.Combine(docsPath, "VelteNor Samples");
+                            if (Directory.Exists(docsPath))
                             {
-                                if (!retVal.Contains(strVal))
+                                if (!retVal.Contains(docsPath))
                                 {
-                                    retVal.Add(strVal);
+                                    retVal.Add(docsPath);
                                 }
                             }
                         }
@@ -153,21 +153,21 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             }
 
             // Next
-            string verVal;
+            string wijmoSamplesPath;
             // This path already ends in the samples folder, so it is added as is.
-            verVal = GetWijmoSamplesFromRegistry();
-            if (!string.IsNullOrEmpty(verVal))
+            wijmoSamplesPath = GetWijmoSamplesFromRegistry();
+            if (!string.IsNullOrEmpty(wijmoSamplesPath))
             {
-                if (!retVal.Contains(verVal))
+                if (!retVal.Contains(wijmoSamplesPath))
                 {
-                    retVal.Add(verVal);
+                    retVal.Add(wijmoSamplesPath);
                 }
             }
 
             // Place #2: C:\Users\{UName}\Documents\VelteNor Samples
             string fpath;
 
-            int ext;
+            int solutionCount;
             try
             {
                 fpath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
@@ -182,8 +182,8 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
 
                 // The Documents folder counts only if some .sln exists anywhere beneath it. The
                 // search is recursive, and an access error throws, which skips the folder.
-                ext = Directory.GetFiles(fpath, "*.sln", SearchOption.AllDirectories)?.Count() ?? 0;
-                if (ext > 0)
+                solutionCount = Directory.GetFiles(fpath, "*.sln", SearchOption.AllDirectories)?.Count() ?? 0;
+                if (solutionCount > 0)
                 {
                     if (!retVal.Contains(fpath))
                     {
@@ -208,11 +208,11 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             {
                 // Registry Key: HKEY_LOCAL_MACHINE\SOFTWARE\VelteNor
                 var currPath = "SOFTWARE" + (CheckIf64() ? @"\Wow6432Node" : "") + @"\ComponentOne";
-                using (var c1Idx = Registry.LocalMachine.OpenSubKey(currPath))
+                using (var c1Key = Registry.LocalMachine.OpenSubKey(currPath))
                 {
-                    if (c1Idx != null)
+                    if (c1Key != null)
                     {
-                        var docsPath = c1Idx.GetValue("DOCUMENTS")?.ToString();
+                        var docsPath = c1Key.GetValue("DOCUMENTS")?.ToString();
                         if (docsPath != null && !string.IsNullOrEmpty(docsPath))
                         {
                             try
@@ -246,11 +246,11 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             {
                 // Registry Key: HKEY_LOCAL_MACHINE\SOFTWARE\VelteNor
                 var currPath = "SOFTWARE" + (CheckIf64() ? @"\Wow6432Node" : "") + @"\ComponentOne";
-                using (var c1Idx = Registry.LocalMachine.OpenSubKey(currPath))
+                using (var c1Key = Registry.LocalMachine.OpenSubKey(currPath))
                 {
-                    if (c1Idx != null)
+                    if (c1Key != null)
                     {
-                        var docsPath = c1Idx.GetValue("WIJMODOCUMENTS")?.ToString();
+                        var docsPath = c1Key.GetValue("WIJMODOCUMENTS")?.ToString();
                         if (docsPath != null && !string.IsNullOrEmpty(docsPath))
                         {
                             try
@@ -336,18 +336,18 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             try
             {
                 var currPath = CheckIf64() ? @"SOFTWARE\Wow6432Node" : "SOFTWARE";
-                using (var uninstIdx = Registry.LocalMachine.OpenSubKey(currPath + @"\Microsoft\Windows\CurrentVersion\Uninstall"))
+                using (var uninstallKey = Registry.LocalMachine.OpenSubKey(currPath + @"\Microsoft\Windows\CurrentVersion\Uninstall"))
                 {
-                    if (uninstIdx == null || uninstIdx.SubKeyCount == 0)
+                    if (uninstallKey == null || uninstallKey.SubKeyCount == 0)
                     {
                         return retVal;
                     }
 
-                    foreach (var item in uninstIdx.GetSubKeyNames()) // evry subkey in uninstall
+                    foreach (var item in uninstallKey.GetSubKeyNames()) // evry subkey in uninstall
                     {
                         try
                         {
-                            using (var key = uninstIdx.OpenSubKey(item))
+                            using (var key = uninstallKey.OpenSubKey(item))
                             {
                                 var name = key.GetValue("DisplayName")?.ToString();
 
@@ -421,18 +421,18 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
 
             try
             {
-                using (var regIdx = Registry.CurrentUser.OpenSubKey(ResourceOps.GetString("INTERNETSETTINGSREG"), false))
+                using (var internetSettingsKey = Registry.CurrentUser.OpenSubKey(ResourceOps.GetString("INTERNETSETTINGSREG"), false))
                 {
-                    if (regIdx == null)
+                    if (internetSettingsKey == null)
                     {
                         return false;
                     }
                     // A missing ProxyEnable value converts to false.
-                    if (!Convert.ToBoolean(regIdx.GetValue("ProxyEnable")))
+                    if (!Convert.ToBoolean(internetSettingsKey.GetValue("ProxyEnable")))
                     {
                         return false;
                     }
-                    var url = regIdx.GetValue("ProxyServer").ToString().Split(':');
+                    var url = internetSettingsKey.GetValue("ProxyServer").ToString().Split(':');
                     proxyUrl = url[0];
                     proxyPort = int.Parse(url[1]);
                     return true;
@@ -554,9 +554,9 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             try
             {
                 var currPath = "SOFTWARE" + (CheckIf64() ? @"\Wow6432Node" : "") + @"\ComponentOne";
-                using (var c1Idx = Registry.LocalMachine.OpenSubKey(currPath))
+                using (var c1Key = Registry.LocalMachine.OpenSubKey(currPath))
                 {
-                    return c1Idx?.GetValue("DOCUMENTS")!=null ? c1Idx.GetValue("DOCUMENTS").ToString() : "";
+                    return c1Key?.GetValue("DOCUMENTS")!=null ? c1Key.GetValue("DOCUMENTS").ToString() : "";
                 }
             }
             catch

@@ -12,11 +12,11 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
         /// The indexer gives null for a missing key, and "as" gives null for a non-string. The
         /// empty string comes back only when an exception is thrown.
         /// </summary>
-        internal static string GetString(string rscrNm)
+        internal static string GetString(string resourceName)
         {
             try
             {
-                return Application.Current.Resources[rscrNm] as string;
+                return Application.Current.Resources[resourceName] as string;
             }
             catch
             {
@@ -27,11 +27,11 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
         /// <summary>
         /// A missing resource gives a brush with a null ImageSource, not null.
         /// </summary>
-        internal static ImageBrush GetTileBgImage(string rscrNm)
+        internal static ImageBrush GetTileBgImage(string resourceName)
         {
             try
             {
-                var img = Application.Current.Resources[rscrNm] as BitmapImage;
+                var img = Application.Current.Resources[resourceName] as BitmapImage;
                 return new ImageBrush
                 {
                     ImageSource = img,
@@ -44,11 +44,11 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             return null;
         }
 
-        internal static Style GetStyle(string rscrNm)
+        internal static Style GetStyle(string resourceName)
         {
             try
             {
-                return Application.Current.Resources[rscrNm] as Style;
+                return Application.Current.Resources[resourceName] as Style;
             }
             catch
             {
@@ -61,17 +61,17 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
         /// is. An existing file is never overwritten and still yields true, even if its contents
         /// differ.
         /// </summary>
-        internal static bool WriteResourceToLocation(byte[] resource, string outFl)
+        internal static bool WriteResourceToLocation(byte[] resource, string outputFile)
         {
-            outFl = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), outFl);
-            if (File.Exists(outFl))
+            outputFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), outputFile);
+            if (File.Exists(outputFile))
             {
                 return true;
             }
 
             try
             {
-                File.WriteAllBytes(outFl, resource);
+                File.WriteAllBytes(outputFile, resource);
             }
             catch
             {

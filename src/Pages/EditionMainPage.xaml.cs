@@ -59,13 +59,13 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Pages
         {
             var editionsFile = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Editions.xml");
 
-            foreach (var eelem in XDocument.Load(editionsFile).Root.Elements("Edition"))
+            foreach (var editionElement in XDocument.Load(editionsFile).Root.Elements("Edition"))
             {
-                var name = eelem.Attribute("Name")?.Value;
+                var name = editionElement.Attribute("Name")?.Value;
                 var edition = GlobalVariables.Samples.FirstOrDefault(s => string.Equals(s["Edition"]?.ToString(), name, StringComparison.OrdinalIgnoreCase));
                 var args = new EditionArgs
                 {
-                    Edition = eelem,
+                    Edition = editionElement,
                     Samples = edition?["SampleGroups"] as JArray ?? new JArray(),
                     Demos = new JArray(GlobalVariables.Demos.Where(d => string.Equals(d["Edition"]?.ToString(), name, StringComparison.OrdinalIgnoreCase)))
                 };
