@@ -28,7 +28,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer
             //到Edition時，刪除使用BackSpace回上頁的功能，避免搜尋時回上頁
             foreach (InputGesture inputGesture in NavigationCommands.BrowseBack.InputGestures)
             {
-                if (inputGesture is KeyGesture && ((KeyGesture)inputGesture).DisplayString.Equals("Backspace"))
+                if (inputGesture is KeyGesture keyGesture && keyGesture.DisplayString.Equals("Backspace"))
                 {
                     // BrowseBack is static, so Backspace goes for every page; the break avoids
                     // changing the collection while iterating it.

@@ -17,7 +17,6 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             // Start values are cut to whole pixels, so a height of 812.6 animates from 812.
             var currentHeight = (int)App.Current.MainWindow.Height;
             var currentWidth = (int)App.Current.MainWindow.Width;
-            var storyboard = new Storyboard { Duration = new Duration(new TimeSpan(0, 0, 0, 0, period)) };
             var width = new DoubleAnimation(currentWidth, newWidth, new Duration(new TimeSpan(0, 0, 0, 0, period)));
             var height = new DoubleAnimation(currentHeight, newHeight, new Duration(new TimeSpan(0, 0, 0, 0, period)));
 

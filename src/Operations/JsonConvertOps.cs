@@ -23,7 +23,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
                     return "";
                 }
 
-                var args = new[] { Type.GetType("System.Object") };
+                var args = new[] { typeof(object) };
                 // Picks the single non-generic SerializeObject(object) overload. Single throws
                 // when none or several match, and the catch turns that into an empty result.
                 var convert = (from c in converter.GetMethods(BindingFlags.Public | BindingFlags.Static)

@@ -231,10 +231,9 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             }
             catch
             {
-                string value;
-                GlobalVariables.DomainUserPassword = value = string.Empty;
-                GlobalVariables.DomainUser = value;
-                GlobalVariables.ProxyUri = value;
+                GlobalVariables.DomainUserPassword = string.Empty;
+                GlobalVariables.DomainUser = string.Empty;
+                GlobalVariables.ProxyUri = string.Empty;
 
                 return false;
             }
@@ -261,14 +260,12 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
                 // Now extract
                 using (var p = new Process())
                 {
-                    var psi = new System.Diagnostics.ProcessStartInfo();
+                    var psi = new ProcessStartInfo();
                     psi.CreateNoWindow = true;
                     psi.WindowStyle = ProcessWindowStyle.Hidden;
                     psi.FileName = sevenZipPath;
-                    // Arguments starts empty, so the final command line reads x "a.zip" -o"dir" -aoa.
                     // -aoa overwrites existing files without prompting.
-                    psi.Arguments += " -aoa";
-                    psi.Arguments = $"x \"{zipFile}\" -o\"{extractDir}\"" + psi.Arguments;
+                    psi.Arguments = $"x \"{zipFile}\" -o\"{extractDir}\" -aoa";
                     p.StartInfo = psi;
                     p.Start();
                     p.WaitForExit();
@@ -292,7 +289,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             {
                 using (var p = new Process())
                 {
-                    var psi = new System.Diagnostics.ProcessStartInfo();
+                    var psi = new ProcessStartInfo();
                     // The working directory is the demo's own folder, so relative paths inside the
                     // demo resolve there.
                     psi.WorkingDirectory = new FileInfo(demo).DirectoryName;

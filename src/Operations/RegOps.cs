@@ -19,10 +19,9 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
         {
             var retVal = new List<string>();
 
-            string currPath;
             // On 64-bit systems the Wow6432Node view is read, because 32-bit installers register
             // there.
-            var currPathWow64 = currPath = "SOFTWARE" + (CheckIf64() ? @"\Wow6432Node" : "");
+            var currPath = "SOFTWARE" + (CheckIf64() ? @"\Wow6432Node" : "");
 
             RegistryKey uninstallKey;
             try
@@ -128,8 +127,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
                 // Check two more places
 
                 // Place #1: Registry Key: HKEY_LOCAL_MACHINE\SOFTWARE\VelteNor
-                currPath = currPathWow64 + @"\ComponentOne";
-                using (var c1Key = Registry.LocalMachine.OpenSubKey(currPath))
+                using (var c1Key = Registry.LocalMachine.OpenSubKey(currPath + @"\ComponentOne"))
                 {
                     if (c1Key != null)
                     {
@@ -153,9 +151,8 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             }
 
             // Next
-            string wijmoSamplesPath;
             // This path already ends in the samples folder, so it is added as is.
-            wijmoSamplesPath = GetWijmoSamplesFromRegistry();
+            var wijmoSamplesPath = GetWijmoSamplesFromRegistry();
             if (!string.IsNullOrEmpty(wijmoSamplesPath))
             {
                 if (!retVal.Contains(wijmoSamplesPath))
@@ -165,12 +162,9 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
             }
 
             // Place #2: C:\Users\{UName}\Documents\VelteNor Samples
-            string fpath;
-
-            int solutionCount;
             try
             {
-                fpath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+                var fpath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 fpath = Path.Combine(fpath, "VelteNor Samples");
 
                 // Returns early when the folder is missing; folders found by earlier sources are
@@ -182,7 +176,7 @@ namespace GrapeCity.Apps.Tools.SamplesExplorer.Operations
 
                 // The Documents folder counts only if some .sln exists anywhere beneath it. The
                 // search is recursive, and an access error throws, which skips the folder.
-                solutionCount = Directory.GetFiles(fpath, "*.sln", SearchOption.AllDirectories)?.Count() ?? 0;
+                var solutionCount = Directory.GetFiles(fpath, "*.sln", SearchOption.AllDirectories).Length;
                 if (solutionCount > 0)
                 {
                     if (!retVal.Contains(fpath))
